@@ -15,14 +15,14 @@ namespace ByonicImportExport
         [ExportMetadata("Identifier", "233D9C5E-B9D2-4801-AB0F-CF0834FE5588")]
         public static IEnumerable<IDictionary<string, object>> ImportMzMl()
         {
-            using (OpenFileDialog retval = new OpenFileDialog())
+            using (OpenFileDialog dialog = new OpenFileDialog())
             {
-                retval.Filter = "Byonic mzIdentML files (*.mzid)|*.mzid|Xml (.xml)|*.xml";
-                retval.Multiselect = true;
-                retval.SupportMultiDottedExtensions = true;
-                retval.Title = "Import search results";
+                dialog.Filter = "Byonic mzIdentML files (*.mzid)|*.mzid|Xml (.xml)|*.xml";
+                dialog.Multiselect = true;
+                dialog.SupportMultiDottedExtensions = true;
+                dialog.Title = "Import search results";
 
-                DialogResult result = retval.ShowDialog();
+                DialogResult result = dialog.ShowDialog();
                 // A cancelled dialog returns null rather than an empty list, so callers must tell
                 // "no selection" apart from "no hits".
                 if (result != DialogResult.OK)
@@ -32,7 +32,7 @@ namespace ByonicImportExport
 
                 List<IDictionary<string, object>> res = new List<IDictionary<string, object>>();
 
-                foreach (string fileToParse in retval.FileNames)
+                foreach (string fileToParse in dialog.FileNames)
                 {
                     FileInfo byonicResultsFile = new FileInfo(fileToParse);
 
