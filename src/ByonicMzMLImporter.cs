@@ -22,10 +22,9 @@ namespace ByonicImportExport
                 dialog.SupportMultiDottedExtensions = true;
                 dialog.Title = "Import search results";
 
-                DialogResult result = dialog.ShowDialog();
                 // A cancelled dialog returns null rather than an empty list, so callers must tell
                 // "no selection" apart from "no hits".
-                if (result != DialogResult.OK)
+                if (dialog.ShowDialog() != DialogResult.OK)
                 {
                     return null;
                 }
@@ -45,7 +44,7 @@ namespace ByonicImportExport
                         // Each hit is cast to PeptideSearchHit, so a hit of any other type throws
                         // InvalidCastException; hits from all selected files are appended into one
                         // list in selection order.
-                        res.AddRange(msmsReader.ReadHits().Select(h => (IDictionary<string, object>)((PeptideSearchHit)h).ToExportFormat()));
+                        res.AddRange(msmsReader.ReadHits().Select(h => ((PeptideSearchHit)h).ToExportFormat()));
                     }
                 }
 
